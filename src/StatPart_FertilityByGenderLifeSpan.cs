@@ -12,6 +12,9 @@ namespace FertilityScaleWithLifeSpan
 {
     public partial class StatPart_FertilityByGenderLifeSpan : StatPart
     {
+        // Set from the patch's XML.
+        public SimpleCurve maleFertilityAgeFactor, femaleFertilityAgeFactor, maleFertilityLifeSpanFactor, femaleFertilityLifeSpanFactor;
+
         /// <summary>
         /// Non-pawns get null, so no explanation line is added.
         /// </summary>
