@@ -1,5 +1,4 @@
-// Stand-in for the game's Assembly-CSharp: only what the mod calls, plus ModLoader, the
-// host's part of loading a mod.
+// Stand-in for what the mod calls of the game's Assembly-CSharp, and the host's ModLoader.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,7 +62,7 @@ namespace Verse
 
     public static class ModLoader
     {
-        // Loads Assemblies/*.dll and makes the parts that Patches/*.xml put in, with their curves.
+        // Loads Assemblies/*.dll and makes the parts Patches/*.xml put in, curves set.
         public static List<StatPart> Load(string modFolder)
         {
             var assemblies = Directory.GetFiles(Path.Combine(modFolder, "Assemblies"), "*.dll").Select(Assembly.LoadFrom).ToList();
