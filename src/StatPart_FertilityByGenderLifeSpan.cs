@@ -21,7 +21,7 @@ namespace FertilityScaleWithLifeSpan
         public override string ExplanationPart(StatRequest req)
         {
             Pawn pawn = req.Thing as Pawn;
-            if (pawn != null && pawn != null)
+            if (pawn != null)
             {
                 return ((string)(Translator.Translate("StatsReport_FertilityAgeFactor") + ": x") + AgeFactor(pawn).ToStringPercent());
             }
@@ -34,7 +34,7 @@ namespace FertilityScaleWithLifeSpan
         public override void TransformValue(StatRequest req, ref float val)
         {
             Pawn pawn = req.Thing as Pawn;
-            if (pawn != null && pawn != null)
+            if (pawn != null)
             {
                 val = val * AgeFactor(pawn);
             }
