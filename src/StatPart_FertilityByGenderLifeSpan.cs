@@ -23,7 +23,7 @@ namespace FertilityScaleWithLifeSpan
             Pawn pawn = req.Thing as Pawn;
             if (pawn != null)
             {
-                return ((string)(Translator.Translate("StatsReport_FertilityAgeFactor") + ": x") + AgeFactor(pawn).ToStringPercent());
+                return Translator.Translate("StatsReport_FertilityAgeFactor") + ": x" + AgeFactor(pawn).ToStringPercent();
             }
             return null;
         }
