@@ -88,7 +88,7 @@ namespace FertilityScaleWithLifeSpan
             }
             else
             {
-                if (pawn.RaceProps.lifeExpectancy * pawn.GetStatValue(StatDefOf.LifespanFactor) == 80f)
+                if (LifeExpectancy == 80f)
                 {
                     return femaleFertilityAgeFactor.Evaluate(pawn.ageTracker.AgeBiologicalYearsFloat);
                 }
