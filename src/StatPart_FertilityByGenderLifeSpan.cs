@@ -55,9 +55,8 @@ namespace FertilityScaleWithLifeSpan
                 }
                 else
                 {
-                    float AgeBiologicalYearsFloat = pawn.ageTracker.AgeBiologicalYearsFloat;
                     // Age as a fraction of lifespan, e.g. 75 years over 120 gives 0.625.
-                    float AgeBiologicalYearsFloatLSRatio = AgeBiologicalYearsFloat / LifeExpectancy;
+                    float AgeBiologicalYearsFloatLSRatio = pawn.ageTracker.AgeBiologicalYearsFloat / LifeExpectancy;
                     float MaleFertility = maleFertilityLifeSpanFactor.Evaluate(AgeBiologicalYearsFloatLSRatio);
 
                     if (pawn.RaceProps.lifeExpectancy > 80f)
@@ -94,8 +93,7 @@ namespace FertilityScaleWithLifeSpan
                 }
                 else
                 {
-                    float AgeBiologicalYearsFloat = pawn.ageTracker.AgeBiologicalYearsFloat;
-                    float AgeBiologicalYearsFloatLSRatio = AgeBiologicalYearsFloat / LifeExpectancy;
+                    float AgeBiologicalYearsFloatLSRatio = pawn.ageTracker.AgeBiologicalYearsFloat / LifeExpectancy;
                     float FemaleFertility = femaleFertilityLifeSpanFactor.Evaluate(AgeBiologicalYearsFloatLSRatio);
 
                     if (pawn.RaceProps.lifeExpectancy > 80f)
